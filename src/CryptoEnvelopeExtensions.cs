@@ -25,7 +25,7 @@ public static class CryptoEnvelopeExtensions
     {
         ArgumentNullException.ThrowIfNull(payload);
 
-        // Any custom options used here must also reproduce the same JSON later, or verification of
+        // Any custom options used here must also be passed to VerifyEnvelope, or verification of
         // the re-serialized payload fails.
         var payloadJson = payload.ToCryptoJson(options);
 
@@ -47,7 +47,8 @@ public static class CryptoEnvelopeExtensions
     /// </summary>
     public static bool VerifyEnvelope<T>(
         this ECDsa dsa,
-        CryptoEnvelope<T> envelope)
+        CryptoEnvelope<T> envelope,
+        JsonSerializerOptions? options = null)
     {
         ArgumentNullException.ThrowIfNull(envelope);
         ArgumentException.ThrowIfNullOrWhiteSpace(envelope.PayloadJson);
@@ -61,7 +62,7 @@ public static class CryptoEnvelopeExtensions
             return false;
 
         // Extra safety: ensure the payload object still serializes exactly like the signed bytes.
-        var canonicalPayloadJson = envelope.Payload.ToCryptoJson();
+        var canonicalPayloadJson = envelope.Payload.ToCryptoJson(options);
         return string.Equals(envelope.PayloadJson, canonicalPayloadJson, StringComparison.Ordinal);
     }
 }

@@ -61,7 +61,7 @@ public static class HmacExtensions
             PayloadJson = payloadJson,
             Signature = hmac.Sign(payloadJson),
             SignatureAlgorithm = hmac.GetType().Name,
-            HashAlgorithm = nameof(HMAC),
+            HashAlgorithm = hmac.HashName,
             SignedAtUtc = DateTimeOffset.UtcNow,
             KeyId = keyId
         };
@@ -73,16 +73,16 @@ public static class HmacExtensions
     /// </summary>
     public static bool VerifyEnvelope<T>(
         this HMAC hmac,
-        CryptoEnvelope<T> envelope)
+        CryptoEnvelope<T> envelope,
+        JsonSerializerOptions? options = null)
     {
         ArgumentNullException.ThrowIfNull(envelope);
 
         if (!hmac.Verify(envelope.PayloadJson, envelope.Signature))
             return false;
 
-        // Re-serializes with the default settings, so a payload signed with custom options can
-        // fail this comparison.
-        var canonicalPayloadJson = envelope.Payload.ToCryptoJson();
+        // Re-serializes with the given options, which must be those the payload was signed with.
+        var canonicalPayloadJson = envelope.Payload.ToCryptoJson(options);
         return string.Equals(
             envelope.PayloadJson,
             canonicalPayloadJson,

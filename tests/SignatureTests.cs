@@ -1,4 +1,5 @@
 using System.Security.Cryptography;
+using System.Text.Json;
 using Galvaza.Shared.Encryption;
 using Xunit;
 
@@ -28,6 +29,9 @@ public class SignatureTests
 
         Assert.True(hmac.VerifyEnvelope(envelope));
         Assert.False(hmac.VerifyEnvelope(envelope with { Payload = new Order("Ann", 30) }));
+
+        var pascalCase = new JsonSerializerOptions { PropertyNamingPolicy = null };
+        Assert.True(hmac.VerifyEnvelope(hmac.SignEnvelope(new Order("Ann", 3), options: pascalCase), pascalCase));
     }
 
     [Fact]
@@ -53,6 +57,10 @@ public class SignatureTests
         Assert.True(dsa.VerifyEnvelope(envelope));
         Assert.False(dsa.VerifyEnvelope(envelope with { SignatureAlgorithm = "RSA" }));
         Assert.False(dsa.VerifyEnvelope(envelope with { Payload = new Order("Bob", 3) }));
+
+        var pascalCase = new JsonSerializerOptions { PropertyNamingPolicy = null };
+        var custom = dsa.SignEnvelope(new Order("Ann", 3), options: pascalCase);
+        Assert.True(dsa.VerifyEnvelope(custom, pascalCase));
     }
 
     [Fact]
