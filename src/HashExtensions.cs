@@ -19,7 +19,7 @@ public static class HashExtensions
         if (string.IsNullOrWhiteSpace(data))
             throw new ArgumentException("Data to hash cannot be empty or whitespace.", nameof(data));
 
-        var hashBytes = System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(data));
+        var hashBytes = SHA256.HashData(Encoding.UTF8.GetBytes(data));
         // Output is upper-case hex with 64 characters; compare case-insensitively against
         // lower-case digests.
         return Convert.ToHexString(hashBytes);
@@ -37,7 +37,7 @@ public static class HashExtensions
         if (string.IsNullOrWhiteSpace(data))
             throw new ArgumentException("Data to hash cannot be empty or whitespace.", nameof(data));
 
-        var hashBytes = System.Security.Cryptography.SHA512.HashData(Encoding.UTF8.GetBytes(data));
+        var hashBytes = SHA512.HashData(Encoding.UTF8.GetBytes(data));
         // Output is upper-case hex with 128 characters.
         return Convert.ToHexString(hashBytes);
     }
