@@ -9,7 +9,7 @@ namespace Galvaza.Shared.Encryption;
 /// </summary>
 public static class ChaCha20Poly1305Extensions
 {
-    private const int NonceSize = 12;
+    internal const int NonceSize = 12;
     private const int TagSize = 16;
 
     public static string Encrypt(this ChaCha20Poly1305 cipher, string data, byte[] nonce)

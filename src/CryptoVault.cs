@@ -16,7 +16,7 @@ public record CryptoVault(byte[] Key) : IDisposable
         ArgumentException.ThrowIfNullOrWhiteSpace(data);
         // A new random 12-byte nonce per call, so sealing the same text twice gives different
         // results.
-        var nonce = RandomNumberGenerator.GetBytes(12);
+        var nonce = RandomNumberGenerator.GetBytes(ChaCha20Poly1305Extensions.NonceSize);
 
         return _cipher.Encrypt(data, nonce);
     }
